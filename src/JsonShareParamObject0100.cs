@@ -438,6 +438,9 @@ namespace Share_File_Editor {
             } else if ( source.m_overlayPosition != null ) {
                 return false;
             }
+            if ( this.m_clientId != source.m_clientId ) {
+                return false;
+            }
             if ( CompareForBlockingService( source.m_blockingService ) == false ) {
                 return false;
             }
