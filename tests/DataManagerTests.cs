@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Share_File_Editor;
 using Xunit;
 
 namespace Share_File_Editor.Tests
