@@ -243,8 +243,8 @@ namespace Share_File_Editor
         /// Writes the JSON by hand so that empty parts are left out. Both version keys are always
         /// written. The client id is written only when it is non-empty. The overlay is written only
         /// when it is set and IsValidPos passes. Each blocking section, and the blocking object
-        /// itself, is written only when it holds at least one entry. Values are inserted as they
-        /// are, without JSON escaping.
+        /// itself, is written only when it holds at least one entry. The client id has its
+        /// backslashes and double quotes escaped; the other values are inserted as they are.
         /// </summary>
         private String CreateShareParamJsonData()
         {
@@ -254,7 +254,7 @@ namespace Share_File_Editor
             shareParamData += string.Format(",\"{0}\":\"{1}\"", Properties.Resources.jsonStringGameVersion, m_shareParam.m_gameVersion);
             if (!string.IsNullOrEmpty(m_shareParam.m_clientId))
             {
-                shareParamData += string.Format(",\"{0}\":\"{1}\"", Properties.Resources.jsonStringClientId, m_shareParam.m_clientId);
+                shareParamData += string.Format(",\"{0}\":\"{1}\"", Properties.Resources.jsonStringClientId, m_shareParam.m_clientId.Replace("\\", "\\\\").Replace("\"", "\\\""));
             }
             if (m_shareParam.m_overlayPosition != null && m_shareParam.m_overlayPosition.IsValidPos())
             {

@@ -55,7 +55,7 @@ namespace Share_File_Editor.Tests
         {
             DataManager dm = new DataManager();
             dm.SetFileVersion("02.03");
-            dm.SetClientId("abc def");
+            dm.SetClientId("abc \"def\\");
             dm.SetOverlayPosition(new objectOverlayPosition() { x = 1216, y = 704 });
             dm.ClearBlockingFeatures();
             dm.SetVideoBlockingService("youtube", DataManager.ActionType.Share);
@@ -81,7 +81,7 @@ namespace Share_File_Editor.Tests
             reopened.GetFileVersion(out text);
             Assert.Equal("02.03", text);
             reopened.GetClientId(out text);
-            Assert.Equal("abc def", text);
+            Assert.Equal("abc \"def\\", text);
             reopened.GetOverlayPosition(out text, out y);
             Assert.Equal("1216,704", text + "," + y);
             bool block;
