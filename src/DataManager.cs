@@ -464,9 +464,9 @@ namespace Share_File_Editor
             { // it has front or back space
                 return ShareFileEditorError.CLIENT_ID_INVALID_HAS_FRONT_BACK_SPACE;
             }
-            foreach (char c in clientId.ToCharArray())
+            foreach (char c in clientId)
             {
-                int i = (int)c;
+                int i = c;
                 if (i > 127 || i < 0) // pos:0~127, neg:Invalid
                 {
                     return ShareFileEditorError.CLIENT_ID_INVALID;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using Share_File_Editor.Properties;
-
 namespace Share_File_Editor {
 
     #region sharing service provider list objects
