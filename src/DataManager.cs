@@ -264,18 +264,18 @@ namespace Share_File_Editor
                 shareParamData += string.Format(",\"{0}\":{1}", Properties.Resources.jsonNumOverlayPositionY, m_shareParam.m_overlayPosition.y);
                 shareParamData += "}";
             }
-            List<string> bVideoShare = m_shareParam.m_blockingFeatures.uploadVideo.shareProviders.providers;
-            List<string> bVideoExport = m_shareParam.m_blockingFeatures.uploadVideo.exportProviders.providers;
-            List<string> bScreenshotShare = m_shareParam.m_blockingFeatures.uploadScreenshot.shareProviders.providers;
-            List<string> bScreenshotExport = m_shareParam.m_blockingFeatures.uploadScreenshot.exportProviders.providers;
-            String bUsbShare = m_shareParam.m_blockingFeatures.usbCopy.shareMedia.mediaType;
-            String bUsbExport = m_shareParam.m_blockingFeatures.usbCopy.exportMedia.mediaType;
+            List<string> videoShareProviders = m_shareParam.m_blockingFeatures.uploadVideo.shareProviders.providers;
+            List<string> videoExportProviders = m_shareParam.m_blockingFeatures.uploadVideo.exportProviders.providers;
+            List<string> screenshotShareProviders = m_shareParam.m_blockingFeatures.uploadScreenshot.shareProviders.providers;
+            List<string> screenshotExportProviders = m_shareParam.m_blockingFeatures.uploadScreenshot.exportProviders.providers;
+            String usbShareMediaType = m_shareParam.m_blockingFeatures.usbCopy.shareMedia.mediaType;
+            String usbExportMediaType = m_shareParam.m_blockingFeatures.usbCopy.exportMedia.mediaType;
             // These flags decide both whether each section appears and where the commas between
             // sibling sections go. For example, when only screenshot and USB are set, the
             // screenshot section gets no leading comma and the USB section gets one.
-            bool isVideoBlock = bVideoShare.Count != 0 || bVideoExport.Count != 0;
-            bool isScreenshotBlock = bScreenshotShare.Count != 0 || bScreenshotExport.Count != 0;
-            bool isUsbBlock = !string.IsNullOrEmpty(bUsbShare) || !string.IsNullOrEmpty(bUsbExport);
+            bool isVideoBlock = videoShareProviders.Count != 0 || videoExportProviders.Count != 0;
+            bool isScreenshotBlock = screenshotShareProviders.Count != 0 || screenshotExportProviders.Count != 0;
+            bool isUsbBlock = !string.IsNullOrEmpty(usbShareMediaType) || !string.IsNullOrEmpty(usbExportMediaType);
             bool isBlockingFeature = (isVideoBlock || isScreenshotBlock || isUsbBlock);
             if (isBlockingFeature)
             {
@@ -287,13 +287,13 @@ namespace Share_File_Editor
                     shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectUploadVideo);
                     // Records that the share block was written, so that the export block knows it
                     // needs a leading comma.
-                    bool isOldVideoShare = false;
-                    if (bVideoShare.Count != 0)
+                    bool isVideoShareWritten = false;
+                    if (videoShareProviders.Count != 0)
                     {
-                        isOldVideoShare = true;
+                        isVideoShareWritten = true;
                         shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectBlockingFeatureShare);
                         shareParamData += string.Format("\"{0}\":[", Properties.Resources.jsonObjectBlockingFeatureProviders);
-                        for (int i = 0; i < bVideoShare.Count; i++)
+                        for (int i = 0; i < videoShareProviders.Count; i++)
                         {
                             // Providers are separated by commas with none at the end, so ["a","b"]
                             // is written and never ["a","b",].
@@ -301,25 +301,25 @@ namespace Share_File_Editor
                             {
                                 shareParamData += ",";
                             }
-                            shareParamData += string.Format("\"{0}\"", bVideoShare[i]);
+                            shareParamData += string.Format("\"{0}\"", videoShareProviders[i]);
                         }
                         shareParamData += "]}";
                     }
-                    if (bVideoExport.Count != 0)
+                    if (videoExportProviders.Count != 0)
                     {
-                        if (isOldVideoShare)
+                        if (isVideoShareWritten)
                         {
                             shareParamData += ",";
                         }
                         shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectBlockingFeatureExport);
                         shareParamData += string.Format("\"{0}\":[", Properties.Resources.jsonObjectBlockingFeatureProviders);
-                        for (int i = 0; i < bVideoExport.Count; i++)
+                        for (int i = 0; i < videoExportProviders.Count; i++)
                         {
                             if (i != 0)
                             {
                                 shareParamData += ",";
                             }
-                            shareParamData += string.Format("\"{0}\"", bVideoExport[i]);
+                            shareParamData += string.Format("\"{0}\"", videoExportProviders[i]);
                         }
                         shareParamData += "]}";
                     }
@@ -333,37 +333,37 @@ namespace Share_File_Editor
                         shareParamData += ",";
                     }
                     shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectUploadScreenshot);
-                    bool isOldScreenshotShare = false;
-                    if (bScreenshotShare.Count != 0)
+                    bool isScreenshotShareWritten = false;
+                    if (screenshotShareProviders.Count != 0)
                     {
-                        isOldScreenshotShare = true;
+                        isScreenshotShareWritten = true;
                         shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectBlockingFeatureShare);
                         shareParamData += string.Format("\"{0}\":[", Properties.Resources.jsonObjectBlockingFeatureProviders);
-                        for (int i = 0; i < bScreenshotShare.Count; i++)
+                        for (int i = 0; i < screenshotShareProviders.Count; i++)
                         {
                             if (i != 0)
                             {
                                 shareParamData += ",";
                             }
-                            shareParamData += string.Format("\"{0}\"", bScreenshotShare[i]);
+                            shareParamData += string.Format("\"{0}\"", screenshotShareProviders[i]);
                         }
                         shareParamData += "]}";
                     }
-                    if (bScreenshotExport.Count != 0)
+                    if (screenshotExportProviders.Count != 0)
                     {
-                        if (isOldScreenshotShare)
+                        if (isScreenshotShareWritten)
                         {
                             shareParamData += ",";
                         }
                         shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectBlockingFeatureExport);
                         shareParamData += string.Format("\"{0}\":[", Properties.Resources.jsonObjectBlockingFeatureProviders);
-                        for (int i = 0; i < bScreenshotExport.Count; i++)
+                        for (int i = 0; i < screenshotExportProviders.Count; i++)
                         {
                             if (i != 0)
                             {
                                 shareParamData += ",";
                             }
-                            shareParamData += string.Format("\"{0}\"", bScreenshotExport[i]);
+                            shareParamData += string.Format("\"{0}\"", screenshotExportProviders[i]);
                         }
                         shareParamData += "]}";
                     }
@@ -377,22 +377,22 @@ namespace Share_File_Editor
                         shareParamData += ",";
                     }
                     shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectUsbCopy);
-                    bool isOldUsbShare = false;
-                    if (!string.IsNullOrEmpty(bUsbShare))
+                    bool isUsbShareWritten = false;
+                    if (!string.IsNullOrEmpty(usbShareMediaType))
                     {
-                        isOldUsbShare = true;
+                        isUsbShareWritten = true;
                         shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectBlockingFeatureShare);
-                        shareParamData += string.Format("\"{0}\":\"{1}\"", Properties.Resources.jsonObjectBlockingFeatureMediaType, bUsbShare);
+                        shareParamData += string.Format("\"{0}\":\"{1}\"", Properties.Resources.jsonObjectBlockingFeatureMediaType, usbShareMediaType);
                         shareParamData += "}";
                     }
-                    if (!string.IsNullOrEmpty(bUsbExport))
+                    if (!string.IsNullOrEmpty(usbExportMediaType))
                     {
-                        if (isOldUsbShare)
+                        if (isUsbShareWritten)
                         {
                             shareParamData += ",";
                         }
                         shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectBlockingFeatureExport);
-                        shareParamData += string.Format("\"{0}\":\"{1}\"", Properties.Resources.jsonObjectBlockingFeatureMediaType, bUsbExport);
+                        shareParamData += string.Format("\"{0}\":\"{1}\"", Properties.Resources.jsonObjectBlockingFeatureMediaType, usbExportMediaType);
                         shareParamData += "}";
                     }
                     shareParamData += "}";
