@@ -331,7 +331,7 @@ namespace Share_File_Editor {
         // Share機能関連設定ファイル形式バージョン
         public string m_ps4ShareParamVersion { get; set; }
 
-        // game versiion
+        // game version
         [DataMember( Name = "game_version", IsRequired = true )]
         // ゲーム側が参照するバージョン
         public string m_gameVersion { get; set; }
