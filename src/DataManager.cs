@@ -243,18 +243,18 @@ namespace Share_File_Editor
         /// Writes the JSON by hand so that empty parts are left out. Both version keys are always
         /// written. The client id is written only when it is non-empty. The overlay is written only
         /// when it is set and IsValidPos passes. Each blocking section, and the blocking object
-        /// itself, is written only when it holds at least one entry. The client id has its
-        /// backslashes and double quotes escaped; the other values are inserted as they are.
+        /// itself, is written only when it holds at least one entry. Every string value goes through
+        /// EscapeJsonString.
         /// </summary>
         private String CreateShareParamJsonData()
         {
             String shareParamData = "";
             shareParamData += "{";
-            shareParamData += string.Format("\"{0}\":\"{1}\"", Properties.Resources.jsonStringPs4ShareParamVersion, m_shareParam.m_ps4ShareParamVersion);
-            shareParamData += string.Format(",\"{0}\":\"{1}\"", Properties.Resources.jsonStringGameVersion, m_shareParam.m_gameVersion);
+            shareParamData += string.Format("\"{0}\":\"{1}\"", Properties.Resources.jsonStringPs4ShareParamVersion, EscapeJsonString(m_shareParam.m_ps4ShareParamVersion));
+            shareParamData += string.Format(",\"{0}\":\"{1}\"", Properties.Resources.jsonStringGameVersion, EscapeJsonString(m_shareParam.m_gameVersion));
             if (!string.IsNullOrEmpty(m_shareParam.m_clientId))
             {
-                shareParamData += string.Format(",\"{0}\":\"{1}\"", Properties.Resources.jsonStringClientId, m_shareParam.m_clientId.Replace("\\", "\\\\").Replace("\"", "\\\""));
+                shareParamData += string.Format(",\"{0}\":\"{1}\"", Properties.Resources.jsonStringClientId, EscapeJsonString(m_shareParam.m_clientId));
             }
             if (m_shareParam.m_overlayPosition != null && m_shareParam.m_overlayPosition.IsValidPos())
             {
@@ -301,7 +301,7 @@ namespace Share_File_Editor
                             {
                                 shareParamData += ",";
                             }
-                            shareParamData += string.Format("\"{0}\"", videoShareProviders[i]);
+                            shareParamData += string.Format("\"{0}\"", EscapeJsonString(videoShareProviders[i]));
                         }
                         shareParamData += "]}";
                     }
@@ -319,7 +319,7 @@ namespace Share_File_Editor
                             {
                                 shareParamData += ",";
                             }
-                            shareParamData += string.Format("\"{0}\"", videoExportProviders[i]);
+                            shareParamData += string.Format("\"{0}\"", EscapeJsonString(videoExportProviders[i]));
                         }
                         shareParamData += "]}";
                     }
@@ -345,7 +345,7 @@ namespace Share_File_Editor
                             {
                                 shareParamData += ",";
                             }
-                            shareParamData += string.Format("\"{0}\"", screenshotShareProviders[i]);
+                            shareParamData += string.Format("\"{0}\"", EscapeJsonString(screenshotShareProviders[i]));
                         }
                         shareParamData += "]}";
                     }
@@ -363,7 +363,7 @@ namespace Share_File_Editor
                             {
                                 shareParamData += ",";
                             }
-                            shareParamData += string.Format("\"{0}\"", screenshotExportProviders[i]);
+                            shareParamData += string.Format("\"{0}\"", EscapeJsonString(screenshotExportProviders[i]));
                         }
                         shareParamData += "]}";
                     }
@@ -382,7 +382,7 @@ namespace Share_File_Editor
                     {
                         isUsbShareWritten = true;
                         shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectBlockingFeatureShare);
-                        shareParamData += string.Format("\"{0}\":\"{1}\"", Properties.Resources.jsonObjectBlockingFeatureMediaType, usbShareMediaType);
+                        shareParamData += string.Format("\"{0}\":\"{1}\"", Properties.Resources.jsonObjectBlockingFeatureMediaType, EscapeJsonString(usbShareMediaType));
                         shareParamData += "}";
                     }
                     if (!string.IsNullOrEmpty(usbExportMediaType))
@@ -392,7 +392,7 @@ namespace Share_File_Editor
                             shareParamData += ",";
                         }
                         shareParamData += string.Format("\"{0}\":{{", Properties.Resources.jsonObjectBlockingFeatureExport);
-                        shareParamData += string.Format("\"{0}\":\"{1}\"", Properties.Resources.jsonObjectBlockingFeatureMediaType, usbExportMediaType);
+                        shareParamData += string.Format("\"{0}\":\"{1}\"", Properties.Resources.jsonObjectBlockingFeatureMediaType, EscapeJsonString(usbExportMediaType));
                         shareParamData += "}";
                     }
                     shareParamData += "}";
@@ -402,6 +402,16 @@ namespace Share_File_Editor
 
             shareParamData += "}";
             return shareParamData;
+        }
+        /// <summary>
+        /// Escapes backslashes and double quotes, so that a value holding them, such as a game
+        /// version "01.00\"" that passes CheckVersionFormat, still gives a file that opens again.
+        /// A null value, such as a null entry in a loaded provider list, stays null, so that
+        /// string.Format writes it as an empty string.
+        /// </summary>
+        private static String EscapeJsonString(String value)
+        {
+            return value?.Replace("\\", "\\\\").Replace("\"", "\\\"");
         }
         /// <summary>
         /// The version format must be valid before the version is compared. The version must equal

@@ -54,7 +54,7 @@ namespace Share_File_Editor.Tests
         public void EditsSaveAndReopenWithTheSameValues()
         {
             DataManager dm = new DataManager();
-            dm.SetFileVersion("02.03");
+            dm.SetFileVersion("02.03\"");
             dm.SetClientId("abc \"def\\");
             dm.SetOverlayPosition(new objectOverlayPosition() { x = 1216, y = 704 });
             dm.ClearBlockingFeatures();
@@ -79,7 +79,7 @@ namespace Share_File_Editor.Tests
             string text;
             string y;
             reopened.GetFileVersion(out text);
-            Assert.Equal("02.03", text);
+            Assert.Equal("02.03\"", text);
             reopened.GetClientId(out text);
             Assert.Equal("abc \"def\\", text);
             reopened.GetOverlayPosition(out text, out y);
